@@ -33,8 +33,6 @@ namespace ZalreRia.EyeRace.Bootstrapper.Configuration
             FilesSection section = configuration.GetSection(name) as FilesSection;
             if (section == null)
             {
-                // The fallback collection is not empty: the FilesCollection constructor inserts
-                // one default element.
                 return new FilesCollection();
             }
 

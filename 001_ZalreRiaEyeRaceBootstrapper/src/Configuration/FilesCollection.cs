@@ -7,14 +7,6 @@ namespace ZalreRia.EyeRace.Bootstrapper.Configuration
     /// </summary>
     public class FilesCollection : ConfigurationElementCollection
     {
-        public FilesCollection()
-        {
-            // Every new collection starts with one default FileElement, including the fallback
-            // from FileConfigurationHelper. Callers reading it may see this entry.
-            var elements = (FileElement)this.CreateNewElement();
-            this.Add(elements);
-        }
-
         public override ConfigurationElementCollectionType CollectionType
         {
             get
