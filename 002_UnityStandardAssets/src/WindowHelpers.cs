@@ -29,7 +29,7 @@ public static class WindowHelpers
 		// When nothing matches, IntPtr.Zero is logged and still returned to the caller.
 		if(window.Equals(IntPtr.Zero))
 		{
-			Debug.LogError("Could not find any window with process id " + processId);
+			UnityEngine.Debug.LogError("Could not find any window with process id " + processId);
 		}
 
 		return window;

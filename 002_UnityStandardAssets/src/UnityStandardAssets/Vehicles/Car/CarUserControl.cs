@@ -134,7 +134,7 @@ namespace UnityStandardAssets.Vehicles.Car
                     }
                 }
             }
-            if (PlayerInput == PlayerInput.KeyboardController || PlayerInput == PlayerInput.Both)
+            if (PlayerInput == PlayerInput.Keyboard || PlayerInput == PlayerInput.Both)
             {
                 //Get keyboard/control input
                 var xValueTemp = Input.GetAxis ("Horizontal");
