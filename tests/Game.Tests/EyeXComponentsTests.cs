@@ -109,7 +109,7 @@ public class EyeXComponentsTests
     public void GazeIsMappedThroughTheGameWindowAndTheWindowCanBeShown()
     {
         TestScene.Load(() => { });
-        TestScene.EyeX.DisplayGazePoint = new Vector2(TestScene.WindowLeft + 640, TestScene.WindowTop + 160);
+        TestScene.EyeX.DisplayGazePoint = new Vector2(Program.WindowLeft + 640, Program.WindowTop + 160);
         var gazePoint = TestScene.EyeX.GetGazePointDataProvider(GazePointDataMode.LightlyFiltered);
         Assert.False(gazePoint.Last.IsValid);
         gazePoint.Start();
@@ -119,7 +119,9 @@ public class EyeXComponentsTests
         TestScene.EyeX.DisplayGazePoint = new Vector2(10, 10);
         Assert.False(gazePoint.Last.IsWithinScreenBounds);
 
+        var window = IntPtr.Zero;
+        Win32Helpers.EnumWindows((handle, parameter) => { window = handle; return false; }, IntPtr.Zero);
         WindowHelpers.ShowCurrentWindow();
-        Assert.Equal(10, Win32Helpers.GetShowCommand(TestScene.Window));
+        Assert.Equal(10, Win32Helpers.GetShowCommand(window));
     }
 }

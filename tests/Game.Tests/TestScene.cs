@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -7,22 +6,16 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The host's part for the tests: the game's window in the eye tracker's table, the screen, fresh
-/// preferences, and a scene built from the test's objects.
+/// The example's host setup for the tests, with fresh preferences in a temp file, and scenes built
+/// from the example or from the test's own objects.
 /// </summary>
 internal static class TestScene
 {
-    public const int WindowLeft = 100;
-    public const int WindowTop = 50;
-
     static TestScene()
     {
-        Screen.SetResolution(1280, 720, true);
-        Window = Win32Helpers.AddWindow(Process.GetCurrentProcess().Id, WindowLeft, WindowTop, 1280, 720);
+        Program.Setup();
         PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".txt");
     }
-
-    public static readonly IntPtr Window;
 
     public static EyeXHost EyeX
     {
@@ -31,17 +24,24 @@ internal static class TestScene
 
     public static void Load(Action build)
     {
+        Engine.RegisterScene("TestScene", build);
+        Start("TestScene");
+    }
+
+    public static void Start(string scene)
+    {
         PlayerPrefs.DeleteAll();
         Time.timeScale = 1f;
         Gaze(null);
-        Engine.RegisterScene("TestScene", build);
-        Engine.LoadFirstScene("TestScene");
+        Input.SetAxis("Horizontal", 0);
+        Input.SetAxis("Vertical", 0);
+        Engine.LoadFirstScene(scene);
     }
 
     /// <summary>Gaze at a point of the game's viewport (GUI coordinates), or nowhere.</summary>
     public static void Gaze(Vector2? point)
     {
-        EyeX.DisplayGazePoint = point + new Vector2(WindowLeft, WindowTop);
+        EyeX.DisplayGazePoint = point + new Vector2(Program.WindowLeft, Program.WindowTop);
         EyeX.GazeTracking = point == null ? EyeXGazeTracking.GazeNotTracked : EyeXGazeTracking.GazeTracked;
     }
 
