@@ -9,8 +9,7 @@ namespace Tobii.EyeX.Framework
 {
     public enum GazePointDataMode
     {
-        LightlyFiltered,
-        Unfiltered
+        LightlyFiltered
     }
 }
 

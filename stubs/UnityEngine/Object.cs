@@ -25,10 +25,5 @@ namespace UnityEngine
         {
             return Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToArray();
         }
-
-        public override string ToString()
-        {
-            return name;
-        }
     }
 }

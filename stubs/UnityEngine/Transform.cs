@@ -18,7 +18,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return _parent; }
-            set { SetParent(value); }
         }
 
         public Vector3 localPosition { get; set; }

@@ -40,17 +40,19 @@ public class InstallationRunnerTests : IDisposable
     }
 
     [Fact]
-    public void FileWithAMissingPrerequisiteIsSkipped()
+    public void FailedFilesAreReportedAndTheirDependentsSkipped()
     {
         _installer.WriteConfig(
             _installer.Entry(1, "Broken", exitCode: 3),
             _installer.Entry(2, "NeedsBroken", prerequisites: "<prerequisite identifier=\"1\" />"),
-            _installer.Entry(3, "Fine"),
-            _installer.Entry(4, "NeedsFine", prerequisites: "<prerequisite identifier=\"3\" />"));
+            "<file identifier=\"3\" displayName=\"Missing\" fileName=\"missing-installer\" relativeSize=\"1\" />",
+            _installer.Entry(4, "Fine"),
+            _installer.Entry(5, "NeedsFine", prerequisites: "<prerequisite identifier=\"4\" />"));
 
         var failures = _installer.Install();
         Assert.Equal(new[] { "Broken install", "Fine install", "NeedsFine install" }, _installer.Runs);
-        Assert.Contains("exit code 3", Assert.Single(failures));
+        Assert.Equal(2, failures.Count);
+        Assert.Contains("exit code 3", failures[0]);
     }
 
     [Fact]

@@ -157,6 +157,7 @@ public class GameJobsTests
         TestScene.Frames(110);
         Program.Execute("hit Player1");
         Assert.Equal("1/3", Car("Player1").ScoreText.text);
+        Assert.True(Car("Player1").GetComponent<AudioSource>().isPlaying);
         Program.Execute("hit Player1");
         Program.Execute("hit Player1");
         Assert.Equal("Good Job!", Car("Player1").WinText.text);

@@ -54,43 +54,42 @@ namespace ZalreRia.EyeRace.Bootstrapper.Installation
 
         private void Run()
         {
-            try
+            var files = FileConfigurationHelper.GetCollectionInFilesSection("files").Cast<FileElement>().ToList();
+            double totalSize = files.Sum(file => file.RelativeSize);
+            double doneSize = 0;
+            var installed = new HashSet<int>();
+
+            foreach (var file in files)
             {
-                var files = FileConfigurationHelper.GetCollectionInFilesSection("files").Cast<FileElement>().ToList();
-                double totalSize = files.Sum(file => file.RelativeSize);
-                double doneSize = 0;
-                var installed = new HashSet<int>();
-
-                foreach (var file in files)
+                if (_cancelled)
                 {
-                    if (_cancelled)
-                    {
-                        _logService.Info("Installation cancelled", null);
-                        return;
-                    }
+                    _logService.Info("Installation cancelled", null);
+                    return;
+                }
 
-                    CurrentFile = file.DisplayName;
-                    Progress = totalSize > 0 ? doneSize * 100 / totalSize : 0;
-                    Raise(() => ProgressChanged?.Invoke(this, EventArgs.Empty));
+                CurrentFile = file.DisplayName;
+                Progress = totalSize > 0 ? doneSize * 100 / totalSize : 0;
+                Raise(() => ProgressChanged?.Invoke(this, EventArgs.Empty));
 
+                try
+                {
                     if (Install(file, installed))
                     {
                         installed.Add(file.Identifier);
                         IsEyeRaceInstalled |= file.IsEyeRace;
                     }
-
-                    doneSize += file.RelativeSize;
+                }
+                catch (Exception ex)
+                {
+                    _logService.Error("Failed to install " + file.DisplayName, ex);
+                    Raise(() => InstallationFailed?.Invoke(this, ex.Message));
                 }
 
-                Progress = 100;
-                Raise(() => ProgressChanged?.Invoke(this, EventArgs.Empty));
-            }
-            catch (Exception ex)
-            {
-                _logService.Error("Installation failed", ex);
-                Raise(() => InstallationFailed?.Invoke(this, ex.Message));
+                doneSize += file.RelativeSize;
             }
 
+            Progress = 100;
+            Raise(() => ProgressChanged?.Invoke(this, EventArgs.Empty));
             Raise(() => InstallationCompleted?.Invoke(this, EventArgs.Empty));
         }
 
