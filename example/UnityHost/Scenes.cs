@@ -46,8 +46,7 @@ public static class Scenes
     {
         new GameObject("PlayerAmount").AddComponent<PlayerAmountController>();
         var gameMenu = new GameObject("GameMenu").AddComponent<GameMenuController>();
-        var menuButton = Button("MenuButton", gameMenu.OpenMenu);
-        menuButton.gameObject.AddComponent<MenuButton>();
+        var menuButton = Button("MenuButton", gameMenu.OpenMenu, gazeScript: typeof(MenuButton));
         Place(menuButton.transform, null, 1270 - 150, 10 + 30);
         Label("Text", menuButton.transform);
 
@@ -117,18 +116,13 @@ public static class Scenes
         return label;
     }
 
-    /// <summary>A 300x60 button that clicks by dwell, with its action as its listener.</summary>
-    private static Button Button(string name, UnityAction action, string sprite = "Button1")
+    /// <summary>A 300x60 button with its action as its listener, clicked by gaze through its gaze script.</summary>
+    private static Button Button(string name, UnityAction action, string sprite = "Button1", System.Type gazeScript = null)
     {
-        var button = new GameObject(name, typeof(RectTransform), typeof(Image)).AddComponent<Button>();
+        var button = new GameObject(name, typeof(RectTransform), typeof(Image), gazeScript ?? typeof(DwellButton)).AddComponent<Button>();
         ((RectTransform)button.transform).sizeDelta = new Vector2(300, 60);
         button.image.sprite = Resources.Load<Sprite>("Sprites/Buttons/" + sprite);
         button.onClick.AddListener(action);
-        if (name != "MenuButton")
-        {
-            button.gameObject.AddComponent<DwellButton>();
-        }
-
         return button;
     }
 
