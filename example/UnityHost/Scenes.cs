@@ -47,7 +47,6 @@ public static class Scenes
         new GameObject("PlayerAmount").AddComponent<PlayerAmountController>();
         var gameMenu = new GameObject("GameMenu").AddComponent<GameMenuController>();
         var menuButton = Button("MenuButton", gameMenu.OpenMenu, gazeScript: typeof(MenuButton));
-        Place(menuButton.transform, null, 1270 - 150, 10 + 30);
         Label("Text", menuButton.transform);
 
         var panel = Panel("MenuPanel", null);

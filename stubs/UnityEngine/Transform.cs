@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine: the hierarchy, positions and rotations; RectTransform's corners
-// come from its position, size and pivot, with no layout.
+// come from its position, size and pivot. The only layout: setting anchoredPosition on a
+// RectTransform without a parent places its pivot at its anchor point (anchorMin times the
+// screen's size) plus that offset. Children keep the positions that the host gives them.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -63,6 +65,8 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
+        private Vector2 _anchoredPosition;
+
         public RectTransform()
         {
             pivot = new Vector2(0.5f, 0.5f);
@@ -70,7 +74,18 @@ namespace UnityEngine
 
         public Vector2 sizeDelta { get; set; }
 
-        public Vector2 anchoredPosition { get; set; }
+        public Vector2 anchoredPosition
+        {
+            get { return _anchoredPosition; }
+            set
+            {
+                _anchoredPosition = value;
+                if (parent == null)
+                {
+                    position = new Vector3(anchorMin.x * Screen.width + value.x, anchorMin.y * Screen.height + value.y);
+                }
+            }
+        }
 
         public Vector2 anchorMin { get; set; }
 

@@ -86,13 +86,25 @@ public class GameJobsTests
         Click("SinglePlayerButton");
         Click("VerySimpleLevelButton");
         TestScene.Frames(1);
-        LookAt("MenuButton");
+        // One player: the 300x60 pause button sits 10 px in from the bottom-right corner.
+        TestScene.Gaze(new Vector2(Screen.width - 10 - 150, Screen.height - 10 - 30));
         TestScene.Frames(2);
         Assert.Equal(1f, Time.timeScale);
         Thread.Sleep(350);
         TestScene.Frames(1);
         Assert.Equal(0f, Time.timeScale);
         Assert.NotNull(GameObject.Find("MenuPanel"));
+
+        // A duel: it sits 10 px above the bottom centre, between the two halves.
+        TestScene.Start("MainScene");
+        StartLevel(true, "NormalLevelButton");
+        TestScene.Gaze(new Vector2(Screen.width / 2f, Screen.height - 10 - 30));
+        TestScene.Frames(2);
+        Thread.Sleep(350);
+        TestScene.Frames(1);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.NotNull(GameObject.Find("ResumeButton"));
     }
 
     [Fact]
