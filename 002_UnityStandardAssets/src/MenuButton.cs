@@ -12,6 +12,7 @@ public class MenuButton : MonoBehaviour {
 	private EyeXHost _eyeXHost;
 	private Button _button;
 	private Color _defaultColor = Color.black;
+	private bool _clicked;
 
 	private void Awake() {
 		_eyeXHost = EyeXHost.GetInstance();
@@ -20,7 +21,7 @@ public class MenuButton : MonoBehaviour {
 	private void Update() {
 		// Execute button or register its interactor.
 		if (_button != null) {
-			// Invokes the click on every frame the interactor reports gaze, not once per dwell.
+			// Invokes the click once per gaze; the gaze must leave the button before it clicks again.
 			ExecuteButton(_button, _eyeXHost.GetInteractor(_button.name));
 		} else {
 			// Only happens the first time (or after the button is disabled).
@@ -47,9 +48,13 @@ public class MenuButton : MonoBehaviour {
 			// Has gaze and no menu is open => execute button.
 			if (interactor.HasGaze()) {
 				button.GetComponentInChildren<Text>().color = Color.gray;
-				button.onClick.Invoke();
+				if (!_clicked) {
+					_clicked = true;
+					button.onClick.Invoke();
+				}
 			// Else reset the text color.
 			} else {
+				_clicked = false;
 				button.GetComponentInChildren<Text>().color = _defaultColor;
 			}
 		}

@@ -174,8 +174,8 @@ public class MenuController : MonoBehaviour {
     public void MultiplayerAction() {
         // Multiplayer starts with player 1 on eye tracking and player 2 on keyboard. The toggles
         // below keep the two players on opposite methods.
-        _player1Input = PlayerInput.EyeTracking;
-        _player2Input = PlayerInput.Keyboard;
+        UpdatePlayer1Input(PlayerInput.EyeTracking);
+        UpdatePlayer2Input(PlayerInput.Keyboard);
         MenuForward(_inputContainer);
     }
 

@@ -255,9 +255,10 @@ namespace UnityEngine
                 return;
             }
 
-            var gameObject = (GameObject)obj;
-            if (gameObject.destroyed)
+            var gameObject = obj as GameObject;
+            if (gameObject == null || gameObject.destroyed)
             {
+                obj.destroyed = true;
                 return;
             }
 

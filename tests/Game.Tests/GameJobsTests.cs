@@ -22,6 +22,11 @@ public class GameJobsTests
         Click("StartButton");
         Click("MultiplayerButton");
         Click("Player1Button");
+        // Back and in again, player 1 is on eye tracking once more, and the buttons show it.
+        Click("InputBackButton");
+        Click("MultiplayerButton");
+        Assert.Equal("InputMethodButton1", Sprite("Player1Button"));
+        Click("Player1Button");
         Assert.Equal("ReversedInputMethodButton1", Sprite("Player1Button"));
         Assert.Equal("InputMethodButton1", Sprite("Player2Button"));
         Assert.Equal("KeyboardIcon_white", GameObject.Find("Player1Button").transform.Find("Image2").GetComponent<Image>().sprite.name);
@@ -94,6 +99,10 @@ public class GameJobsTests
         TestScene.Frames(1);
         Assert.Equal(0f, Time.timeScale);
         Assert.NotNull(GameObject.Find("MenuPanel"));
+        // Resumed while the gaze stays on it, the pause button doesn't open the menu again.
+        Click("ResumeButton");
+        TestScene.Frames(2);
+        Assert.Equal(1f, Time.timeScale);
 
         // A duel: it sits 10 px above the bottom centre, between the two halves.
         TestScene.Start("MainScene");
@@ -158,6 +167,22 @@ public class GameJobsTests
         Assert.True(eyes.CurrentSteerAngle < 5);
         Assert.Equal(25f, keys.CurrentSteerAngle);
         Assert.Equal(0f, keys.CurrentSpeed);
+
+        // At a new resolution the gaze areas follow the screen: the window stays 1280x720, so this
+        // gaze is at (1500, 150) of the 1920x1080 screen, in the upper band.
+        TestScene.Start("MainScene");
+        StartLevel(false);
+        Screen.SetResolution(1920, 1080, true);
+        try
+        {
+            TestScene.Gaze(new Vector2(1000, 100));
+            TestScene.Frames(10);
+            Assert.True(GameObject.Find("Player1").GetComponent<CarController>().CurrentSpeed > 0);
+        }
+        finally
+        {
+            Screen.SetResolution(1280, 720, true);
+        }
     }
 
     [Fact]

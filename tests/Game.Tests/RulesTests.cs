@@ -18,6 +18,11 @@ public class RulesTests
         // At full speed the sampled row moves down, so the same gaze brakes instead.
         Assert.True(acceleration.GetAcceleration(100, 40, 0, 1) > 0);
         Assert.True(acceleration.GetAcceleration(100, 40, 1, 1) < 0);
+
+        // With the divider off the middle, the upper band still ends at it.
+        var highDivider = new AccelerationCalculation(new AccelerationCalculation.Rect(0, 0, 200, 100), none, none, 30);
+        Assert.True(highDivider.GetAcceleration(100, 15, 0, 1) > 0);
+        Assert.True(highDivider.GetAcceleration(100, 40, 0, 1) < 0);
     }
 
     [Fact]

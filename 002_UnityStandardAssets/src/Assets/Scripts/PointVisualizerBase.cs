@@ -20,6 +20,8 @@ namespace Assets.Scripts
 				// (490,290).
 				GUI.Box(new Rect(screenPosition.x - size / 2, screenPosition.y - size / 2, size, size), title);
 			}
+			// The box's texture is made for this one box, so it goes once the box is drawn.
+			Destroy(GUI.skin.box.normal.background);
 			GUI.skin.box = temp;
 		}
 

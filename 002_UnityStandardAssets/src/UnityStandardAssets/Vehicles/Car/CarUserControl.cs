@@ -33,6 +33,8 @@ namespace UnityStandardAssets.Vehicles.Car
         private AccelerationCalculation _retardationCalculation;
         private TurnCalculation _turnCalculation;
         private HandbrakeCalculation _handbrakeCalculation;
+        private int _calculationScreenWidth;
+        private int _calculationScreenHeight;
 
         public Text ScoreText; //The UI element showing the current score of the player
         public Text TimerText; //The UI element showing the current time since the start of the level
@@ -41,10 +43,16 @@ namespace UnityStandardAssets.Vehicles.Car
         public PlayerInput PlayerInput = PlayerInput.Both; //Whether the player is using the keyboard, the eye tracking or both
         public CameraPosition CameraPosition = CameraPosition.Stretch; //The position of the camera in the scene
 
-        public CarUserControl()
+        /// <summary>
+        /// Builds the calculators for the current screen size. FixedUpdate calls it before the first
+        /// step and after each resize, because the Screen API can't be read in a constructor.
+        /// </summary>
+        private void CreateCalculations()
         {
             // The calculators get the full screen, and gaze points are passed in whole-screen GUI
             // pixels even in split-screen.
+            _calculationScreenWidth = Screen.width;
+            _calculationScreenHeight = Screen.height;
             var screen = new AccelerationCalculation.Rect(0, 0, Screen.width, Screen.height);
             var topMargin = new AccelerationCalculation.Margin(0, 0, 0, 0);
             var buttonMargin = new AccelerationCalculation.Margin(0, 0, 0, 0);
@@ -74,6 +82,10 @@ namespace UnityStandardAssets.Vehicles.Car
 
         private void FixedUpdate()
         {
+            if (_calculationScreenWidth != Screen.width || _calculationScreenHeight != Screen.height)
+            {
+                CreateCalculations();
+            }
             // Keeps counting after the last cube; only the timer display stops.
             _timer += Time.deltaTime;
             float xValue = 0;
@@ -184,6 +196,7 @@ namespace UnityStandardAssets.Vehicles.Car
                 GUI.Box(new Rect(gazePoint.GUI.x - size / 2, gazePoint.GUI.y - size / 2, size, size), title);
             }
 
+            Destroy(GUI.skin.box.normal.background);
             GUI.skin.box = bg;
         }
 
@@ -191,7 +204,7 @@ namespace UnityStandardAssets.Vehicles.Car
         {
             var style = new GUIStyle(GUI.skin.box);
             // A 1x1 texture stretched as background fills the box with the color; a new texture is
-            // made on every call.
+            // made on every call, and DrawGUI destroys it once the box is drawn.
             var bgTex = new Texture2D(1, 1);
             bgTex.SetPixel(0, 0, color);
             bgTex.Apply();

@@ -55,14 +55,12 @@ namespace Assets.Standard_Assets.Vehicles.Car.Scripts
             _accelerationBufferAtZeroSpeed = accelerationBufferAtZeroSpeed;
             _retardationBufferAtZeroSpeed = retardationBufferAtZeroSpeed;
             _accelerationToRetardationDivider = accelerationToRetardationDivider;
-            // Where the two bands overlap, CalculateAcceleration checks the acceleration area
-            // first, so that band wins.
             _accelerationArea = new Rect
             {
                 X = accelerationBufferAtZeroSpeed.Left,
                 Y = accelerationBufferAtZeroSpeed.Top,
                 Width = screen.Width - accelerationBufferAtZeroSpeed.Right - accelerationBufferAtZeroSpeed.Left,
-                Height = screen.Height - accelerationToRetardationDivider - accelerationBufferAtZeroSpeed.Bottom - accelerationBufferAtZeroSpeed.Top
+                Height = accelerationToRetardationDivider - accelerationBufferAtZeroSpeed.Bottom - accelerationBufferAtZeroSpeed.Top
             };
             _retardationArea = new Rect
             {
