@@ -78,7 +78,8 @@ namespace ZalreRia.EyeRace.Bootstrapper.Configuration
         {
             get
             {
-                return (PrerequisiteFileElement)BaseGet(name);
+                // Boxed, so that BaseGet takes the identifier as the key and not as an index.
+                return (PrerequisiteFileElement)BaseGet((object)int.Parse(name));
             }
         }
 
@@ -107,11 +108,11 @@ namespace ZalreRia.EyeRace.Bootstrapper.Configuration
         }
 
         /// <summary>
-        /// The key here is a string, while element keys are int identifiers.
+        /// The name is the element's int identifier as text, parsed to the key type.
         /// </summary>
         public void Remove(string name)
         {
-            BaseRemove(name);
+            BaseRemove(int.Parse(name));
         }
 
         public void Clear()
