@@ -37,10 +37,7 @@ namespace ZalreRia.EyeRace.Bootstrapper.Configuration
         /// </summary>
         protected override bool SerializeElement(XmlWriter writer, bool serializeCollectionKey)
         {
-            bool ret = base.SerializeElement(writer, serializeCollectionKey);
-
-            return ret;
-
+            return base.SerializeElement(writer, serializeCollectionKey);
         }
     }
 }

@@ -18,8 +18,7 @@ namespace ZalreRia.EyeRace.Bootstrapper.Configuration
             var configuration = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             // The as cast yields null both when the section is missing and when it has another
             // type; callers must handle null.
-            FilesSection section = configuration.GetSection(name) as FilesSection;
-            return section;
+            return configuration.GetSection(name) as FilesSection;
         }
 
         /// <summary>

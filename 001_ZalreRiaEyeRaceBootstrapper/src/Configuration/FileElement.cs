@@ -251,9 +251,7 @@ namespace ZalreRia.EyeRace.Bootstrapper.Configuration
 
         protected override bool SerializeElement(XmlWriter writer, bool serializeCollectionKey)
         {
-            bool ret = base.SerializeElement(writer, serializeCollectionKey);
-
-            return ret;
+            return base.SerializeElement(writer, serializeCollectionKey);
         }
     }
 }

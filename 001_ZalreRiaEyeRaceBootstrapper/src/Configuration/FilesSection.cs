@@ -33,8 +33,7 @@ namespace ZalreRia.EyeRace.Bootstrapper.Configuration
         {
             get
             {
-                FileElement simple = (FileElement)this["file"];
-                return simple;
+                return (FileElement)this["file"];
             }
         }
 
@@ -47,16 +46,13 @@ namespace ZalreRia.EyeRace.Bootstrapper.Configuration
         {
             get
             {
-                FilesCollection files = (FilesCollection)this["files"];
-                return files;
+                return (FilesCollection)this["files"];
             }
         }
 
         protected override string SerializeSection(ConfigurationElement parentElement, string name, ConfigurationSaveMode saveMode)
         {
-            string ret = base.SerializeSection(parentElement, name, saveMode);
-
-            return ret;
+            return base.SerializeSection(parentElement, name, saveMode);
         }
     }
 }
