@@ -398,19 +398,19 @@ public class GameMenuController : MonoBehaviour {
 	private void MenuBack() {
 		// Throws on an empty stack; Pop removes the main container too, after which nothing is
 		// reshown.
-		var currenMenuContainer = _menuContainers.Pop();
-		currenMenuContainer.SetActive(false);
+		var currentMenu = _menuContainers.Pop();
+		currentMenu.SetActive(false);
 		if (_menuContainers.Count > 0) {
-			var previewMenuContainer = _menuContainers.Peek();
-			previewMenuContainer.SetActive(true);
+			var previousMenu = _menuContainers.Peek();
+			previousMenu.SetActive(true);
 		}
 	}
 	
 	private void MenuForward(GameObject menuToOpen) {
 		// With a null target the current container is hidden but nothing is pushed, leaving no
 		// menu visible.
-		var currenMenuContainer = _menuContainers.Peek();
-		currenMenuContainer.SetActive(false);
+		var currentMenu = _menuContainers.Peek();
+		currentMenu.SetActive(false);
 		if (menuToOpen != null) {
 			_menuContainers.Push(menuToOpen);
 			menuToOpen.SetActive(true);

@@ -55,9 +55,9 @@ namespace UnityStandardAssets.Vehicles.Car
             _calculationScreenHeight = Screen.height;
             var screen = new AccelerationCalculation.Rect(0, 0, Screen.width, Screen.height);
             var topMargin = new AccelerationCalculation.Margin(0, 0, 0, 0);
-            var buttonMargin = new AccelerationCalculation.Margin(0, 0, 0, 0);
+            var bottomMargin = new AccelerationCalculation.Margin(0, 0, 0, 0);
             // The last argument is half the screen height, e.g. 540 on a 1080-pixel screen.
-            _accelerationCalculation = new AccelerationCalculation(screen, topMargin, buttonMargin, (int)(Screen.height * 0.5));
+            _accelerationCalculation = new AccelerationCalculation(screen, topMargin, bottomMargin, (int)(Screen.height * 0.5));
             _turnCalculation = new TurnCalculation ();
             _handbrakeCalculation = new HandbrakeCalculation (screen);
         }
