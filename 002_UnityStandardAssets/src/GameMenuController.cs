@@ -174,8 +174,7 @@ public class GameMenuController : MonoBehaviour {
     public void GazePointAction() {
 	    // Update button state.
 	    _eyeXHost.UnregisterInteractor(_gazePointButton.name);
-	    var id = _gazePointButton.name;
-	    DwellButton.CreateInteractor(_eyeXHost, _gazePointButton, id, 0);
+	    DwellButton.CreateInteractor(_eyeXHost, _gazePointButton, _gazePointButton.name, 0);
 
 	    // Anything other than "On", including a missing key, toggles to "On".
 	    const string otherValue = "On";
@@ -202,8 +201,7 @@ public class GameMenuController : MonoBehaviour {
 	public void SpeedUnitAction() {
 		// Update button state.
 		_eyeXHost.UnregisterInteractor(_speedUnitButton.name);
-		var id = _speedUnitButton.name;
-		DwellButton.CreateInteractor(_eyeXHost, _speedUnitButton, id, 0);
+		DwellButton.CreateInteractor(_eyeXHost, _speedUnitButton, _speedUnitButton.name, 0);
 		
 		// Anything other than "kph" toggles back to "kph".
 		const string otherValue = "kph";

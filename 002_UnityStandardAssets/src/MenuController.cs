@@ -219,8 +219,7 @@ public class MenuController : MonoBehaviour {
         // Drops the dwell interactor registered under the button's name and registers a new one
         // for the same button, so the next dwell on it is handled fresh.
         _eyeXHost.UnregisterInteractor(_player1InputButton.name);
-        string buttonName = _player1InputButton.name;
-        DwellButton.CreateInteractor(_eyeXHost, _player1InputButton, buttonName, 0);
+        DwellButton.CreateInteractor(_eyeXHost, _player1InputButton, _player1InputButton.name, 0);
         // Change input
         if (_player1Input == PlayerInput.EyeTracking) {
             UpdatePlayer1Input(PlayerInput.Keyboard);
@@ -255,8 +254,7 @@ public class MenuController : MonoBehaviour {
     /* PLAYER2INPUT */
     public void Player2InputAction() {
         _eyeXHost.UnregisterInteractor(_player2InputButton.name);
-        string buttonName = _player2InputButton.name;
-        DwellButton.CreateInteractor(_eyeXHost, _player2InputButton, buttonName, 0);
+        DwellButton.CreateInteractor(_eyeXHost, _player2InputButton, _player2InputButton.name, 0);
         // Change input
         if (_player2Input == PlayerInput.EyeTracking) {
             UpdatePlayer1Input(PlayerInput.EyeTracking);
@@ -287,8 +285,7 @@ public class MenuController : MonoBehaviour {
     /* GAZEPOINT */
     public void GazePointAction() {
         _eyeXHost.UnregisterInteractor(_gazePointButton.name);
-        string buttonName = _gazePointButton.name;
-        DwellButton.CreateInteractor(_eyeXHost, _gazePointButton, buttonName, 0);
+        DwellButton.CreateInteractor(_eyeXHost, _gazePointButton, _gazePointButton.name, 0);
 
         // Any stored value other than "On", including a missing key, turns the indicator on. Only
         // "On" switches it off.
@@ -315,8 +312,7 @@ public class MenuController : MonoBehaviour {
     /* SPEEDUNIT */
     public void SpeedUnitAction() {
         _eyeXHost.UnregisterInteractor(_speedUnitButton.name);
-        string buttonName = _speedUnitButton.name;
-        DwellButton.CreateInteractor(_eyeXHost, _speedUnitButton, buttonName, 0);
+        DwellButton.CreateInteractor(_eyeXHost, _speedUnitButton, _speedUnitButton.name, 0);
 
         // Any stored value other than "kph" switches to "kph". Only "kph" switches to "mph".
         var speedUnitSetting = "kph";

@@ -150,8 +150,7 @@ namespace Assets.Standard_Assets.Vehicles.Car.Scripts
 
         private double NormalizeAcceleration(double acceleration)
         {
-            var normalizedAcceleration = acceleration/_maxAccelerationValue;
-            return normalizedAcceleration;
+            return acceleration/_maxAccelerationValue;
         }
     }
 }
